@@ -55,7 +55,7 @@ public class Menu : MonoBehaviour
         curIcon += i;
         if (curIcon >= icons.Length)
         {
-            curIcon = (pred == icons.Length - 1) ? curIcon - icons.Length: icons.Length-1;
+            curIcon = (pred == icons.Length - 1) ? curIcon % icons.Length: icons.Length-1;
         }
         else if(curIcon < 0)
         {
