@@ -80,6 +80,7 @@ public class SoundHandler : MonoBehaviour
         {
             effectSources[curEffectSource].clip = clips[Random.Range(0, clips.Count)];
             effectSources[curEffectSource].Play();
+            curEffectSource = (curEffectSource + 1) % effectSources.Length;
         }
         else
         {
