@@ -81,24 +81,24 @@ namespace UnityEngine
                 }
                 foreach (var c in touching.Except(body.touching).ToList())
                 {
-                    Send(self, c.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = c.gameObject });
-                    Send(self, c.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = self }, c.gameObject);
+                    Send(self, "OnCollisionEnter2D", new Collision2D { gameObject = c.gameObject }, c.gameObject);
+                    Send(c.gameObject, "OnCollisionEnter2D", new Collision2D { gameObject = self }, self);
                 }
                 foreach (var c in inside.Except(body.inside).ToList())
                 {
-                    Send(self, c.gameObject, "OnTriggerEnter2D", c);
-                    Send(self, c.gameObject, "OnTriggerEnter2D", box, c.gameObject);
+                    Send(self, "OnTriggerEnter2D", c, c.gameObject);
+                    Send(c.gameObject, "OnTriggerEnter2D", box, self);
                 }
                 body.touching = touching;
                 body.inside = inside;
             }
         }
 
-        // Sends a message to the behaviours of one of the two objects while both are alive.
-        static void Send(GameObject a, GameObject b, string message, object arg, GameObject to = null)
+        // Sends a message to the behaviours of an object while it and the other one are alive.
+        static void Send(GameObject to, string message, object arg, GameObject other)
         {
-            foreach (var m in (to ?? a).components.OfType<MonoBehaviour>().ToList())
-                if (a.activeInHierarchy && b.activeInHierarchy) Engine.Call(m, message, arg);
+            foreach (var m in to.components.OfType<MonoBehaviour>().ToList())
+                if (to.activeInHierarchy && other.activeInHierarchy) Engine.Call(m, message, arg);
         }
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius) =>
