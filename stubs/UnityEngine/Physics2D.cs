@@ -57,7 +57,7 @@ namespace UnityEngine
                 if (box == null) continue;
                 var touching = new HashSet<Collider2D>();
                 var inside = new HashSet<Collider2D>();
-                foreach (var other in colliders.Where(c => c.gameObject != self).OrderByDescending(c => Math.Max(0, Overlap(box, c).x) * Math.Max(0, Overlap(box, c).y)).ToList())
+                foreach (var other in colliders.Where(c => c.gameObject != self).OrderByDescending(c => { var (x, y) = Overlap(box, c); return Math.Max(0, x) * Math.Max(0, y); }).ToList())
                 {
                     var (x, y) = Overlap(box, other);
                     if (x <= 1e-4f || y <= 1e-4f) continue;
