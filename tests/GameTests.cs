@@ -151,7 +151,9 @@ public class GameTests
         Assert.True(PlayerAt.position.x < 8.45f);
         var s = Example.Run("30 Horizontal Jump\n100 Horizontal\n150\nshow");
         Assert.Contains("\"The game is finished\"", s);
-        Assert.Contains("StageMenu", Example.Run("1 Validate\n2\nshow"));
+        s = Example.Run("1 Validate\n2\nshow");
+        Assert.Contains("StageMenu", s);
+        Assert.Equal(2, Count(s, "colour (0.50"));
     }
 
     [Fact]

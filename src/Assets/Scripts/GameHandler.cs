@@ -90,7 +90,7 @@ public class GameHandler : MonoBehaviour
 
         _exiting = true;
         levelLoader.levelId++;
-        if (levelLoader.levelId > levelReached)
+        if (levelLoader.levelId > levelReached && levelLoader.Check())
             levelReached++;
         if (levelLoader.Check())
             LoadScene(2);
