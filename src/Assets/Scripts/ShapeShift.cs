@@ -60,7 +60,7 @@ public class ShapeShift : MonoBehaviour
     GameObject ShapeShiftTo(GameObject shape)
 	{
 		FindObjectOfType<Spawner>().PlayerDied();
-		var newShape = (GameObject) Instantiate(shape, transform.position, Quaternion.identity);
+		var newShape = Instantiate(shape, transform.position, Quaternion.identity);
         newShape.GetComponent<SpriteRenderer>().color = gameObject.GetComponent<SpriteRenderer>().color;
         return newShape;
 	}

@@ -30,7 +30,7 @@ public class Spawner : MonoBehaviour
     {
         yield return new WaitForSeconds(0.5f);
 
-        GameObject _player = (GameObject)Instantiate(player, transform.position, Quaternion.identity);
+        GameObject _player = Instantiate(player, transform.position, Quaternion.identity);
         _player.GetComponent<SpriteRenderer>().color = RandomColor();
         curLife--;
         levelGUI.setLife(curLife);

@@ -93,9 +93,9 @@ public class Menu : MonoBehaviour
 
     public void Open(Menu menu)
     {
-        var go = (Menu)Instantiate(menu, transform.position, Quaternion.identity);
-        go.transform.SetParent(transform.parent);
-        go.transform.localScale = Vector3.one;
+        var newMenu = Instantiate(menu, transform.position, Quaternion.identity);
+        newMenu.transform.SetParent(transform.parent);
+        newMenu.transform.localScale = Vector3.one;
     }
 
 }
