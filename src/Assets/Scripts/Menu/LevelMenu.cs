@@ -23,7 +23,7 @@ public class LevelMenu : MonoBehaviour
             {
                 GameObject go = Instantiate(levelBlockPrefab);
                 LevelIcon icon = go.GetComponent<LevelIcon>();
-                go.transform.parent = transform.gameObject.transform;
+                go.transform.parent = transform;
                 go.transform.localPosition = new Vector3((j-width/2f+0.5f)*72, (height/2f - i - 1) *72, 0);
                 go.transform.localScale = new Vector3(1, 1, 1);
 
